@@ -69,9 +69,9 @@ public static class GameScene
         var wind = Box("Wind", 0, 2, 10, 1, true).gameObject;
         wind.tag = "Wind";
         wind.AddComponent<Wind>();
-        Box("Cloud", 3, 5.5f, 1.5f, 0.5f, true).gameObject.AddComponent<Clouds>();
-        Box("Cloud", 1, 6.3f, 1.5f, 0.5f, true).gameObject.AddComponent<Clouds>();
-        Box("CloudCollider", -6, 6, 1, 3, true);
+        Box("Cloud", -1, 5.5f, 1.5f, 0.5f, true).gameObject.AddComponent<Clouds>();
+        Box("Cloud", 0.5f, 6.3f, 1.5f, 0.5f, true).gameObject.AddComponent<Clouds>();
+        Box("CloudCollider", -4.5f, 6, 1, 3, true);
     }
 
     // Runs frames with the Horizontal axis held at the given value.
