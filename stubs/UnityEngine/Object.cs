@@ -48,7 +48,7 @@ namespace UnityEngine
     {
         public int layer;
         public string tag;
-        public bool activeSelf { get; private set; } = true;
+        internal bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
         internal readonly List<Component> components = new List<Component>();
 
@@ -186,9 +186,8 @@ namespace UnityEngine
                     }
                 var (p, a) = (position, angle);
                 _parent?.children.Remove(this);
-                Place(value, p, a);
+                Place(value, p, a - (value?.angle ?? 0));
                 position = p;
-                localAngle = a - (value?.angle ?? 0);
             }
         }
 
