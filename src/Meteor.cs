@@ -53,9 +53,8 @@ public class Meteor : MonoBehaviour
         Vector3 baseForce = dir.normalized * explosionForce * wearoff;
         body.AddForce(baseForce);
 
-        // Ignores distance: with upmodifier 2 and radius 1, upWearoff is -1, a full-strength push
-        // along negative y.
-        float upWearoff = 1 - upmodifier / explosionRadius;
+        // Wears off like the base force, upmodifier times as strong, along positive y.
+        float upWearoff = upmodifier * wearoff;
         Vector3 upForce = Vector2.up * explosionForce * upWearoff;
         body.AddForce(upForce);
     }

@@ -223,6 +223,7 @@ public class GameTests
         var body = PartSpawner.instance.quadblue.GetComponent<Rigidbody2D>();
         meteor.AddExplosionForce(body, 2, body.transform.position - new Vector3(0.5f, 0), 1, 2);
         Assert.Equal(2 * 0.5f * Time.deltaTime, body.velocity.x, 5);
+        Assert.Equal(2 * 0.5f * 2 * Time.deltaTime, body.velocity.y, 5);
     }
 
     [Fact]
