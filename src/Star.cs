@@ -27,9 +27,8 @@ public class Star : MonoBehaviour, IPoolable
     {
         if (collision.gameObject.name == "Wind" && collision.gameObject.GetComponent<Wind>()!= null)
         {
-            var temp = collision.gameObject.GetComponent<Wind>().windSpeed;
             // Sets horizontal drift in units per frame; Release puts it back to 0.
-            speed = temp;
+            speed = collision.gameObject.GetComponent<Wind>().windSpeed;
         }
     }
     #endregion
